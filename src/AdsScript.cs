@@ -63,7 +63,8 @@ public class AdsScript : MonoBehaviour
 	void OnDestroy()
 	{
 		print("banner destroyed");
-		// Releases the interstitial's native ad when this object is destroyed.
+		// Releases the interstitial's and the banner's native ads when this object is destroyed.
 		interstitial.Destroy();
+		BannerAd.Destroy();
 	}
 }

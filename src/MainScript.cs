@@ -111,7 +111,7 @@ public class MainScript : MonoBehaviour {
 			Invoke("ChangeToGameOverScene", 0);
 		}
 		
-		if(CurrentHealth < MaxHealth && GameStat == "InGame") {
+		if(CurrentHealth < MaxHealth && GameStat == "InGame" && Time.timeScale > 0) {
 			// Regenerates per frame, so the rate depends on frame rate: at 60 fps an empty bar
 			// refills in about 11.7 s.
 			CurrentHealth += (float)MaxHealth / 700;
@@ -154,7 +154,8 @@ public class MainScript : MonoBehaviour {
 	
 	void AttackFunc () {
 		
-		if(GameStat == "InGame" && Input.GetMouseButtonDown(0)) {
+		// A tap on the pause button only pauses.
+		if(GameStat == "InGame" && Input.GetMouseButtonDown(0) && !PauseButton.collider2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition))) {
 			
 			audio.PlayOneShot(Woosh);
 			

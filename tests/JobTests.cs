@@ -179,10 +179,12 @@ public class JobTests {
 		Tap(896, 576);
 		var sprite = main.PauseButton.GetComponent<SpriteRenderer>();
 		Assert.Equal("Play", sprite.sprite.name);
+		main.CurrentHealth = 100;
 		var (x, thrown) = (shuriken.transform.position.x, Clones("Ball"));
 		Wait(1);
 		Assert.Equal(x, shuriken.transform.position.x);
 		Assert.Equal(thrown, Clones("Ball"));
+		Assert.Equal(100, main.CurrentHealth);
 		Tap(896, 576);
 		Assert.Equal("Pause", sprite.sprite.name);
 		Wait(0.6f);
@@ -217,7 +219,7 @@ public class JobTests {
 		Load("Menu");
 		string interstitial = "InterstitialAd INTERSTITIAL_AD_UNIT_ID", banner = "BannerView id (Banner, Bottom)";
 		Says(interstitial + " loaded for test devices TEST_DEVICE_ID", banner + " loaded for test devices TEST_DEVICE_ID",
-			banner + " shown", interstitial + " shown", interstitial + " destroyed");
+			banner + " shown", interstitial + " shown", interstitial + " destroyed", banner + " destroyed");
 	}
 
 	[Fact]
