@@ -30,11 +30,10 @@ public class ButtonScript : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0)) {
 			
 			Vector2 mousePos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-            Vector2 mousePos2D = new Vector2(mousePos.x, mousePos.y);
 			
 			// Every button runs this on each tap; only the one under the tap acts, chosen by its
 			// GameObject name.
-			if(gameObject.collider2D.OverlapPoint(mousePos2D)) {
+			if(gameObject.collider2D.OverlapPoint(mousePos)) {
 				if(gameObject.name == "PlayButton") {
 					gameObject.GetComponent<Animator>().SetTrigger("IsPlay");
 					Application.LoadLevel("GameScene");

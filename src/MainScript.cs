@@ -86,7 +86,7 @@ public class MainScript : MonoBehaviour {
 	public void DropHealth () {
 		// Each miss costs MaxHealth/3.33, about 30%; with a width of 200 that is about 60, so four
 		// quick misses go below zero.
-		CurrentHealth = CurrentHealth - (float)MaxHealth/(float)3.33;
+		CurrentHealth = CurrentHealth - MaxHealth/3.33f;
 		healthbarDisplay.pixelInset = new Rect(healthbarDisplay.pixelInset.x, 
 												healthbarDisplay.pixelInset.y, 
 												CurrentHealth, 
@@ -114,7 +114,7 @@ public class MainScript : MonoBehaviour {
 		if(CurrentHealth < MaxHealth && GameStat == "InGame" && Time.timeScale > 0) {
 			// Regenerates per frame, so the rate depends on frame rate: at 60 fps an empty bar
 			// refills in about 11.7 s.
-			CurrentHealth += (float)MaxHealth / 700;
+			CurrentHealth += MaxHealth / 700;
 			healthbarDisplay.pixelInset = new Rect(healthbarDisplay.pixelInset.x, 
 												healthbarDisplay.pixelInset.y, 
 												CurrentHealth, 
