@@ -13,7 +13,7 @@ public class AdsScript : MonoBehaviour
     private InterstitialAd interstitial;
 	private BannerView BannerAd;
     private AdRequest request;
-	private AdRequest request1;
+	private AdRequest bannerRequest;
 	bool loaded;
 	
 	// Use this for initialization
@@ -26,8 +26,8 @@ public class AdsScript : MonoBehaviour
         interstitial.AdLoaded += Handleadloaded;
 
 		BannerAd = new BannerView ("id", AdSize.Banner, AdPosition.Bottom);
-		request1 = new AdRequest.Builder().AddTestDevice("TEST_DEVICE_ID").Build();
-		BannerAd.LoadAd (request1);
+		bannerRequest = new AdRequest.Builder().AddTestDevice("TEST_DEVICE_ID").Build();
+		BannerAd.LoadAd (bannerRequest);
 
       
     }
